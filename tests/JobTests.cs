@@ -133,18 +133,33 @@ public class JobTests
     }
 
     [Fact]
-    public void Each_gun_fires_its_own_projectiles()
+    public void Shotgun_flames_missile_and_grenade_each_fire_their_own_way()
     {
         Play.Load("Level");
-        foreach (var (id, shot, count) in new[] { ("S", "pellet(Clone)", 5), ("F", "pFlames(Clone)", 1), ("ML", "pMissile(Clone)", 1), ("GL", "pGrenade(Clone)", 1) })
-        {
-            playerController.instance.GetWeapon_powerup(id);
-            Play.Right.Drag(up);
-            Engine.Run(0.02f);
-            Play.Right.Release();
-            Assert.Equal(count, Play.Count(shot));
-            Engine.Run(5f);
-        }
+        Fire("S", 0.02f);
+        Assert.Equal(5, Engine.Objects.Where(g => g.name == "pellet(Clone)").Select(g => Math.Round(g.transform.eulerAngles.z)).Distinct().Count());
+        GameObject asteroid = Play.Spawn("asteroid", 0, 3);
+        Fire("F", 1f);
+        Assert.False(asteroid);
+        Engine.Run(2.5f);
+        Assert.Equal(0, Play.Count("pFlames(Clone)"));
+        Play.Spawn("enemy", 6, 6);
+        Fire("ML", 0.02f);
+        Engine.Run(1.5f);
+        Assert.Contains(Engine.Objects, g => g.name == "explosion(Clone)" && Vector2.Distance(g.transform.position, new Vector2(6, 6)) < 1.5f);
+        Fire("GL", 0.02f);
+        Engine.Run(2.5f);
+        Assert.Equal(0, Play.Count("pellet(Clone)"));
+        Engine.Run(0.6f);
+        Assert.Equal(8, Play.Count("pellet(Clone)"));
+    }
+
+    static void Fire(string gun, float seconds)
+    {
+        playerController.instance.GetWeapon_powerup(gun);
+        Play.Right.Drag(up);
+        Engine.Run(seconds);
+        Play.Right.Release();
     }
 
     [Fact]
