@@ -15,7 +15,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (!a && !b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => other is Object o && this == o;
+        public override bool Equals(object other) => base.Equals(other);
         public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>Copies the whole hierarchy; references inside the copy point at the copy.</summary>
