@@ -65,7 +65,12 @@ static void Show()
         Image image = g.GetComponent<Image>();
         if (text && text.enabled) Console.WriteLine($"  text {g.name}: {text.text}");
         else if (image) { if (image.enabled) Console.WriteLine($"  image {g.name} {image.sprite?.name} {Hex(image.color)}: fill {image.fillAmount:0.00}"); }
-        else Console.WriteLine($"  {g.name} {(Vector2)g.transform.position}" + (g.GetComponent<AudioSource>()?.isPlaying == true ? " (sound)" : ""));
+        else
+        {
+            SpriteRenderer sprite = g.GetComponent<SpriteRenderer>();
+            Console.WriteLine($"  {g.name} {(Vector2)g.transform.position} {g.transform.eulerAngles.z:0}deg" + (sprite ? " " + Hex(sprite.color) : "")
+                + (g.GetComponent<AudioSource>()?.isPlaying == true ? " (sound)" : ""));
+        }
     }
 }
 
