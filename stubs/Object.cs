@@ -53,12 +53,12 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
 
         /// <summary>A RectTransform among the types replaces the Transform.</summary>
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
+            Attach(types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
             Engine.objects.Add(this);
-            foreach (Type t in components)
+            foreach (Type t in types)
                 if (t != typeof(RectTransform)) AddComponent(t);
         }
 
