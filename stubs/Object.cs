@@ -41,8 +41,7 @@ namespace UnityEngine
             t.gameObject.dontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Engine.Active<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object

@@ -69,8 +69,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         static Collider2D[] Colliders(int layerMask = -1) =>
-            Engine.objects.Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
-                .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+            Engine.Active<Collider2D>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0).ToArray();
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
@@ -83,7 +82,7 @@ namespace UnityEngine
         /// <summary>One 0.02 s step: bodies move, then each pair that starts to overlap is messaged.</summary>
         internal static void Step()
         {
-            foreach (Rigidbody2D rb in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToArray())
+            foreach (Rigidbody2D rb in Engine.Active<Rigidbody2D>())
                 rb.transform.position += (Vector3)(rb.velocity * 0.02f);
             Collider2D[] all = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
