@@ -74,4 +74,4 @@ static void Show()
     }
 }
 
-static string Hex(Color c) => "#" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)(v * 255)).ToString("X2")));
+static string Hex(Color c) => "#" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)(Math.Clamp(v, 0f, 1f) * 255)).ToString("X2")));

@@ -59,15 +59,17 @@ public class CameraController : MonoBehaviour
         waitFlash = true;
         while(flashColor.a < 1)
         {
-            flashColor.a += 0.1f * Time.deltaTime;
+            flashColor.a += 10f * Time.deltaTime;
             flash_img.color = flashColor;
+            yield return null;
         }
         yield return new WaitForSeconds(0.1f);
 
         while (flashColor.a > 0)
         {
-            flashColor.a -= 0.1f * Time.deltaTime;
+            flashColor.a -= 10f * Time.deltaTime;
             flash_img.color = flashColor;
+            yield return null;
         }
         waitFlash = false;
     }

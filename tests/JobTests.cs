@@ -242,7 +242,9 @@ public class JobTests
         for (int hit = 1; hit <= 3; hit++)
         {
             Play.Spawn("enemy", 0, 0);
-            Engine.Run(0.3f);
+            Engine.Run(0.15f);
+            if (hit == 1) Assert.InRange(Play.Image("flash").color.a, 0.1f, 0.9f); // fading over frames
+            Engine.Run(0.15f);
             if (hit < 3) Assert.Equal($"{3 - hit}/3", Play.Text("pLife_txt"));
         }
         Assert.NotNull(Play.Find("gameOverMenu"));
