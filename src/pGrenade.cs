@@ -9,6 +9,7 @@ public class pGrenade : MonoBehaviour
     [SerializeField] Rigidbody2D rb;
 
     float cAngle;
+    bool burst;
 
     void Start()
     {
@@ -38,6 +39,9 @@ public class pGrenade : MonoBehaviour
    
    void spawnBullets()
     {
+        // Destroy waits for the frame's end: a second contact in the same step bursts nothing.
+        if (burst) return;
+        burst = true;
         // E.g. bCount 8 gives 45 degrees between fragments.
         float angleVariance = 360f / bCount;
         for (int i = 0; i < bCount; i++)
