@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour
     public void setLife_text(int corrent, int max)
     {
         pLife_txt.text = corrent.ToString() + "/" + max.ToString();
-        pLife_img.fillAmount = (float)corrent / (float)max;
+        pLife_img.fillAmount = (float)corrent / max;
     }
 
     /// <summary>
