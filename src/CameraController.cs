@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,7 +55,7 @@ public class CameraController : MonoBehaviour
         }
     }
 
-    System.Collections.IEnumerator FlashTime()
+    IEnumerator FlashTime()
     {
         waitFlash = true;
         while(flashColor.a < 1)

@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
 
         spawnCoin = false;
         // The next coin comes due after 120 to 180 seconds of play.
-        frequenceSpawnCoin = (2 + UnityEngine.Random.value) * 60;
+        frequenceSpawnCoin = (2 + Random.value) * 60;
         // Reloading the scene from a paused state would otherwise stay frozen.
         Time.timeScale = 1;
     }
@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
     {
         spawnCoin = false;
         timeSpwCoin = 0f;
-        frequenceSpawnCoin = (2 + UnityEngine.Random.value) * 60;
+        frequenceSpawnCoin = (2 + Random.value) * 60;
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ public class LevelManager : MonoBehaviour
 
         // Both spawn points are re-rolled vertically within ±8 before each spawn.
         foreach(Transform spwPoint in spawnPoints)
-            spwPoint.localPosition = new Vector3(0, UnityEngine.Random.Range(-8,8f), 0);
+            spwPoint.localPosition = new Vector3(0, Random.Range(-8,8f), 0);
 
         float sideChance = Random.value;
         int spwPointIndex;

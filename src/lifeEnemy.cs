@@ -29,7 +29,7 @@ public class lifeEnemy : MonoBehaviour
         // The cast binds before the multiply, so life 3.7 gives (int)3.7 * 10 = 30 points.
         addScore = (int)life * 10;
         // The integer upper bound is exclusive, so life 4 yields 1 to 3 orbs.
-        spwOrbCount = UnityEngine.Random.Range(1, (int)life);
+        spwOrbCount = Random.Range(1, (int)life);
         if (!m_sprite) m_sprite = this.GetComponentInChildren<SpriteRenderer>();
         game = GameManager.instance;
         mCamera = CameraController.instance;
@@ -50,12 +50,12 @@ public class lifeEnemy : MonoBehaviour
             if (bomb)
             {
                 GameObject _bomb = Instantiate(bomb, transform.position, transform.rotation);
-                _bomb.transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0f, 360));
+                _bomb.transform.eulerAngles = new Vector3(0, 0, Random.Range(0f, 360));
             }
 
             if (asteroids)
             {
-                float dir = UnityEngine.Random.Range(0f, 360);
+                float dir = Random.Range(0f, 360);
                 // Four asteroids fly out 90 degrees apart, starting from one random heading.
                 for (int i = 0; i < 4; i++)
                 {
@@ -135,7 +135,7 @@ public class lifeEnemy : MonoBehaviour
         }
         Instantiate(explosion, transform.position, transform.rotation);
         GameObject _bomb = Instantiate(bomb, transform.position, transform.rotation);
-        _bomb.transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0f, 360));
+        _bomb.transform.eulerAngles = new Vector3(0, 0, Random.Range(0f, 360));
         Destroy(gameObject);
     }
 
